@@ -1,0 +1,583 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Drawing;
+using GTA;
+using GTA.Native;
+using GTA.Math;
+
+namespace HumaneLabsHeist
+{
+    public partial class HumaneLabsHeist : Script
+    {
+        private bool DEBUG = false;
+        private bool barperchalf = false;
+        private float widths = 0.08f;
+        private float xcoord = 0.94f;
+        private float barperc = 0;
+        private bool active = false;
+        /// <summary>
+        /// Compared against game time so help text is not re-sent every tick.
+        /// </summary>
+        private int lastHelpTime = 0; // last time a help notification was sent
+        private int helpInterval = 5000; //time between displaying help notifications
+
+        //Objects
+        public ScriptSettings Config;
+
+        //Bools
+        private bool ApartInfo;
+
+        //Cutscene switches
+        private int cutsceneswitch = 0;
+
+        //Ints
+        private int HeistStage;
+
+        //Apart anims
+        private int ApartInfoSwitch = 0;
+
+        //Strings
+        public string DictToUse;
+        //Text
+        private UIText myUIText;
+        //Blips
+        private Blip missionBlip;
+        private Blip ApartInfoBlip;
+
+        //Heist Stage 1 Peds
+        private Ped Cop1;
+        private Ped Cop2;
+        private Ped Cop3;
+        private Ped Cop4;
+        private Ped Cop5;
+        private Ped Cop6;
+        private Ped Cop7;
+        private Ped Cop8;
+        private Ped Cop9;
+        private Ped Cop10;
+
+        private Ped Sec1;
+        private Ped Sec2;
+        private Ped Sec3;
+        private Ped Sec4;
+        private Ped Sec5;
+        private Ped Sec6;
+        private Ped Sec7;
+        private Ped Sec8;
+        private Ped Sec9;
+        private Ped Sec10;
+
+        //Heist Stage 2 peds
+        private Ped ACGuard1;
+        private Ped ACGuard2;
+        private Ped ACGuard3;
+        private Ped ACGuard4;
+        private Ped ACGuard5;
+        private Ped ACGuard6;
+        private Ped ACGuard7;
+        private Ped ACGuard8;
+        private Ped ACGuard9;
+        private Ped ACGuard10;
+        private Ped ACGuard11;
+        private Ped ACGuard12;
+        private Ped ACGuard13;
+        private Ped ACGuard14;
+        private Ped ACGuard15;
+        private Ped ACGuard16;
+        private Ped ACGuard17;
+        //Heist stage 3 vehs
+        private Vehicle BuyerVehicle;
+        private Vehicle Insurgent1;
+        private Vehicle InsurgentEMP;
+
+        //Heist stage 4 vehs
+        private Vehicle HumaneTruck;
+        private Vehicle Insurgent2;
+        private Vehicle ChaseIns1;
+        private Vehicle ChaseIns2;
+        private Vehicle Dinghy;
+        private Vehicle Hydra;
+        private Vehicle Valkyrie;
+        private Vehicle Valkyrie2;
+
+        //Franklin/Trevor heist clothes
+        private Ped Michael;
+        private Ped Michael2;
+        private Ped Franklin;
+        private Ped Trevor;
+        private Ped CutscenePed1;
+
+        /// <summary>
+        /// Holds spawned peds so they can be handled together, separately from the named fields.
+        /// </summary>
+        private List<Ped> pedList = new List<Ped>();
+
+        //Apartment planning props
+        private Prop PrepMap;
+        private Prop PrepBoard;
+        private Prop PrepPic1;
+        private Prop PrepPic2;
+        private Prop PrepPic3;
+        private Prop PrepPic4;
+        private Prop PrepPic5;
+        private Prop EMP;
+
+        //Positions
+
+        //Setup
+        private Vector3 locationBlip = new Vector3(290.0107f, -990.0250f, -93.78665f);
+        /// <summary>
+        /// Position where the apartment scene is set up. location2 is the same spot raised by about
+        /// one unit.
+        /// </summary>
+        private Vector3 location = new Vector3(-775.0162f, 312.5622f, 84.69814f);
+        //Apart
+        private Vector3 location2 = new Vector3(-774.8809f, 312.302f, 85.6982f);
+
+        /// <summary>
+        /// A single shared instance, so repeated draws in quick succession do not reuse the same
+        /// seed.
+        /// </summary>
+        private System.Random rnd = new System.Random();
+
+        //Anim Dicts
+        public int Scene1;
+        public int Scene2;
+        public int KeyCardAnim1;
+        public int KeyCardAnim2;
+        public int KeyCardAnim3;
+        public int KeyCardAnim4;
+        public int KeyCardAnim5;
+        public int KeyCardAnim6;
+
+        public int ApartAnim;
+        public int ApartAnim2;
+        public int ApartAnim3;
+        public int ApartAnim4;
+
+        public bool Startedanim;
+
+        public int Scene3;
+
+        public bool PlayedFinalAnim;
+        public bool PlayedExitAnim;
+
+        //Props
+        public Prop Phone;
+        public Prop KeyCard;
+        public Prop KeyCard2;
+        public Prop KeyPad;
+        public Prop KeyPad2;
+        public Prop Flare;
+
+        //Cams
+        public Camera ApartCam;
+
+        //Anim Clothes
+        public int iLocal_937 = -1;
+        /// <summary>
+        /// One entry per ped component slot 0 to 11, each stored as "component_drawable_texture".
+        /// The list index always equals the component number. The "n_0_0" defaults mean that if no
+        /// outfit has been captured yet, restoring sets every slot to drawable 0, texture 0.
+        /// </summary>
+        public List<string> CutscenePed1Comp = new List<string>() { "0_0_0", "1_0_0", "2_0_0", "3_0_0", "4_0_0", "5_0_0", "6_0_0", "7_0_0", "8_0_0", "9_0_0", "10_0_0", "11_0_0" };
+
+        //Mission State(s)
+        private missionState missionProgress;
+        /// <summary>
+        /// The stage is read from the settings file once, when the script is constructed, so the
+        /// first tick already sees the stored stage. A change to the file only takes effect after
+        /// the script is reloaded.
+        /// </summary>
+        public HumaneLabsHeist()
+        {
+            Tick += onTick;
+            LoadIniFile(@"scripts\HumaneLabsRaid.ini");
+            KeyDown += onKeyDown;
+            // Shutdown is hooked so objects the script spawned can be released if it is aborted.
+            Aborted += OnShutdown;
+        }
+        /// <summary>
+        /// Captures NonCutscene's current drawable and texture for each of the 12 component slots
+        /// into CutscenePed1Comp, so GetPedOutfitCutscene can copy the outfit onto another ped
+        /// later. Only "MP_1" is handled; any other value leaves the stored outfit unchanged.
+        /// </summary>
+        public void SetPedOutfitCutscene(string MP, Ped NonCutscene)
+        {
+            if (MP.Equals("MP_1"))
+            {
+                // Example: for slot 0 with drawable 5 and texture 2, the stored entry is "0_5_2".
+                // The leading number must stay the slot index, because it keeps the entry
+                // self-describing even though restoring does not read it.
+                CutscenePed1Comp[0] = "0_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 0).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 0).ToString();
+                CutscenePed1Comp[1] = "1_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 1).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 1).ToString();
+                CutscenePed1Comp[2] = "2_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 2).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 2).ToString();
+                CutscenePed1Comp[3] = "3_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 3).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 3).ToString();
+                CutscenePed1Comp[4] = "4_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 4).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 4).ToString();
+                CutscenePed1Comp[5] = "5_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 5).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 5).ToString();
+                CutscenePed1Comp[6] = "6_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 6).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 6).ToString();
+                CutscenePed1Comp[7] = "7_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 7).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 7).ToString();
+                CutscenePed1Comp[8] = "8_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 8).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 8).ToString();
+                CutscenePed1Comp[9] = "9_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 9).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 9).ToString();
+                CutscenePed1Comp[10] = "10_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 10).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 10).ToString();
+                CutscenePed1Comp[11] = "11_" + Function.Call<int>(GTA.Native.Hash.GET_PED_DRAWABLE_VARIATION, NonCutscene, 11).ToString() + "_" + Function.Call<int>(GTA.Native.Hash.GET_PED_TEXTURE_VARIATION, NonCutscene, 11).ToString();
+            }
+        }
+        /// <summary>
+        /// Applies the captured outfit to NonCutscene, slot by slot. Only "MP_1" is handled,
+        /// matching SetPedOutfitCutscene. Each entry must split into three numeric parts. If an
+        /// entry has fewer parts or a non-number, indexing or int.Parse throws, and the remaining
+        /// slots are not set.
+        /// </summary>
+        public void GetPedOutfitCutscene(string MP, Ped NonCutscene)
+        {
+            if (MP.Equals("MP_1"))
+            {
+                // arr[0] is the slot number and is not used. The slot passed to the native is
+                // fixed in code, so the list order must stay aligned with the slot numbers.
+                string[] arr = CutscenePed1Comp[0].Split('_');
+                // arr[1] is the drawable and arr[2] the texture, in the same order
+                // SetPedOutfitCutscene writes them. The trailing 1 is passed as the last argument
+                // for every slot.
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 0, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[1].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 1, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[2].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 2, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[3].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 3, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[4].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 4, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[5].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 5, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[6].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 6, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[7].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 7, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[8].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 8, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[9].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 9, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[10].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 10, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+
+                arr = CutscenePed1Comp[11].Split('_');
+                Function.Call(GTA.Native.Hash.SET_PED_COMPONENT_VARIATION, NonCutscene, 11, int.Parse(arr[1]), int.Parse(arr[2]), 1);
+            }
+        }
+        /// <summary>
+        /// Loads the saved heist stage and maps it to the starting mission state. Stages 0 to 6
+        /// each have a matching state.
+        /// </summary>
+        public void LoadIniFile(string iniName)
+        {
+            try
+            {
+                Config = ScriptSettings.Load(iniName);
+
+                // If the key is missing, the current HeistStage is used as the fallback. At
+                // construction that is 0, which maps to NotStarted.
+                HeistStage = Config.GetValue<int>("Setup", "HeistStage", HeistStage);
+
+                // The checks are independent ifs, not an else chain, but only one can match any
+                // given value. A stage outside 0 to 6 assigns nothing, so missionProgress keeps
+                // whatever value it already had.
+                if (HeistStage == 0)
+                {
+                    missionProgress = missionState.NotStarted;
+                }
+                if (HeistStage == 1)
+                {
+                    missionProgress = missionState.Start1;
+                }
+
+                if (HeistStage == 2)
+                {
+                    missionProgress = missionState.NotStarted2;
+                }
+                if (HeistStage == 3)
+                {
+                    missionProgress = missionState.NotStarted3;
+                }
+                if (HeistStage == 4)
+                {
+                    missionProgress = missionState.NotStarted4;
+                }
+                if (HeistStage == 5)
+                {
+                    missionProgress = missionState.NotStarted5;
+                }
+                if (HeistStage == 6)
+                {
+                    missionProgress = missionState.NotStarted6;
+                }
+                if (DEBUG) UI.Notify("Stage : " + HeistStage.ToString());
+            }
+            catch (Exception)
+            {
+                if (DEBUG) GTA.UI.Notify("~r~Error~w~: Config.ini Failed To Load.");
+            }
+        }
+        /// <summary>
+        /// Blocks the calling script until the animation dictionary reports loaded. It re-requests
+        /// on every pass and yields between passes so the game keeps running. The name is returned
+        /// so the call can be used inline as an argument.
+        /// </summary>
+        public static string LoadDict(string dict)
+        {
+            while (!Function.Call<bool>(GTA.Native.Hash.HAS_ANIM_DICT_LOADED, dict))
+            {
+                Function.Call(GTA.Native.Hash.REQUEST_ANIM_DICT, dict);
+                // Without this yield the loop would spin inside one frame, and the dictionary
+                // could never finish loading.
+                GTA.Script.Yield();
+            }
+
+            return dict;
+        }
+        /// <summary>
+        /// Plays the notify sound once, then redraws the "Setup passed" banner for 300 frames. The
+        /// script does not return to its tick until the loop ends.
+        /// </summary>
+        public void Run_missionPass()
+        {
+            // The audio flag is turned on just around the sound call and turned off right after
+            // it. Any new sound call from the same set should sit inside the same pair.
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            // The banner is drawn immediate-mode, so it only shows while it is redrawn each frame.
+            // The loop count sets how long it stays up: at 60 fps, 300 frames is about 5 seconds,
+            // and longer at lower frame rates.
+            for (int i = 0; i < 300; i++)
+            {
+                MissionPassed();
+                Wait(1);
+            }
+        }
+        /// <summary>
+        /// Draws one frame of the full-width title banner. The other banner methods repeat this
+        /// layout with different text.
+        /// </summary>
+        public void MissionPassed()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+            // Horizontal centre of the scaled screen, used with centred alignment. For example, a
+            // width of 1920 gives x = 960.
+            int x = Convert.ToInt32((res.Width / 2));
+
+            // The gradient sprite spans the full scaled width from x = 0. It is 350 units tall
+            // starting at y = 10, with alpha 200 so the scene shows through. Text at y = 100 sits
+            // inside this band.
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            // Text colour and size match the other banners, so stages look consistent.
+            new NativeUI.UIResText("Setup passed", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Render2D();
+        }
+        /// <summary>
+        /// Same pattern as Run_missionPass, showing the finale title for 300 frames.
+        /// </summary>
+        public void Run_Finale_Start()
+        {
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            for (int i = 0; i < 300; i++)
+            {
+                Finale_Start();
+                Wait(1);
+            }
+        }
+        public void Finale_Start()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+            int x = Convert.ToInt32((res.Width / 2));
+
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            new NativeUI.UIResText("Humane Labs Raid", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Render2D();
+        }
+        /// <summary>
+        /// Same pattern, announcing setup 5 for 300 frames.
+        /// </summary>
+        public void Run_Setup_5()
+        {
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            for (int i = 0; i < 300; i++)
+            {
+                Setup_5();
+                Wait(1);
+            }
+        }
+        public void Setup_5()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+
+            int x = Convert.ToInt32((res.Width / 2));
+
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            new NativeUI.UIResText("Setup DELIVER EMP", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Render2D();
+        }
+        /// <summary>
+        /// Same pattern, announcing setup 4 for 300 frames.
+        /// </summary>
+        public void Run_Setup_4()
+        {
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            for (int i = 0; i < 300; i++)
+            {
+                Setup_4();
+                Wait(1);
+            }
+        }
+        public void Setup_4()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+
+            int x = Convert.ToInt32((res.Width / 2));
+
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            new NativeUI.UIResText("Setup Valkyrie", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Render2D();
+        }
+        /// <summary>
+        /// Same pattern, announcing setup 3 for 300 frames.
+        /// </summary>
+        public void Run_Setup_3()
+        {
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            for (int i = 0; i < 300; i++)
+            {
+                Setup_3();
+                Wait(1);
+            }
+        }
+        public void Setup_3()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+
+            int x = Convert.ToInt32((res.Width / 2));
+
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            new NativeUI.UIResText("Setup EMP", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Render2D();
+        }
+        /// <summary>
+        /// Same pattern, announcing setup 2 for 300 frames.
+        /// </summary>
+        public void Run_Setup_2()
+        {
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            for (int i = 0; i < 300; i++)
+            {
+                Setup_2();
+                Wait(1);
+            }
+        }
+        public void Setup_2()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+
+            int x = Convert.ToInt32((res.Width / 2));
+
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            new NativeUI.UIResText("Setup Insurgents", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Render2D();
+        }
+        /// <summary>
+        /// Same pattern, announcing setup 1 for 300 frames.
+        /// </summary>
+        public void Run_Setup_1()
+        {
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            for (int i = 0; i < 300; i++)
+            {
+                Setup_1();
+                Wait(1);
+            }
+        }
+        public void Setup_1()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+            int x = Convert.ToInt32((res.Width / 2));
+
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            new NativeUI.UIResText("Setup keyCodes", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Render2D();
+        }
+        /// <summary>
+        /// Same pattern, showing the finale-passed banner for 300 frames.
+        /// </summary>
+        public void Run_missionPass_2()
+        {
+            Audio.SetAudioFlag("LoadMPData", true);
+            Audio.PlaySoundFrontend("Mission_Pass_Notify", "DLC_HEISTS_GENERAL_FRONTEND_SOUNDS");
+            Audio.SetAudioFlag("LoadMPData", false);
+
+            for (int i = 0; i < 300; i++)
+            {
+                MissionPassed_2();
+                Wait(1);
+            }
+        }
+        /// <summary>
+        /// Same layout as the other banners. This is the only one that loads a movie into its
+        /// scaleform before rendering.
+        /// </summary>
+        public void MissionPassed_2()
+        {
+            SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
+            int x = Convert.ToInt32((res.Width / 2));
+
+            new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
+            new NativeUI.UIResText("Finale Passed", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
+
+            Scaleform myScale = new Scaleform(0);
+            myScale.Load("instructional_buttons");
+            myScale.Render2D();
+        }
+    }
+}
