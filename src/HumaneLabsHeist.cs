@@ -199,6 +199,157 @@ namespace HumaneLabsHeist
             Aborted += OnShutdown;
         }
         /// <summary>
+        /// Runs once a frame and acts on missionProgress, stage by stage; shared/mission.md says what
+        /// each state does. The first tick places the apartment and setup blips.
+        /// </summary>
+        private void onTick(object sender, EventArgs e)
+        {
+            Ped player = Game.Player.Character;
+            if (!active)
+            {
+                ApartInfoBlip = World.CreateBlip(location);
+                missionBlip = World.CreateBlip(locationBlip);
+                active = true;
+            }
+            switch (missionProgress)
+            {
+                case missionState.NotStarted:
+                    if (!ApartInfo)
+                    {
+                        if (player.Position.DistanceTo(location) < 2f)
+                        {
+                            Help("Press ~INPUT_CONTEXT~ to plan the heist");
+                            if (Pressed())
+                            {
+                                ApartInfo = true;
+                                PrepBoard = SpawnProp("prop_planning_board", location2);
+                                PrepMap = SpawnProp("prop_planning_map", location2 + new Vector3(1f, 0f, 0f));
+                                PrepPic1 = SpawnProp("prop_planning_photo", location2 + new Vector3(-0.6f, 0f, 0.4f));
+                                PrepPic2 = SpawnProp("prop_planning_photo", location2 + new Vector3(-0.2f, 0f, 0.4f));
+                                PrepPic3 = SpawnProp("prop_planning_photo", location2 + new Vector3(0.2f, 0f, 0.4f));
+                                PrepPic4 = SpawnProp("prop_planning_photo", location2 + new Vector3(0.6f, 0f, 0.4f));
+                                PrepPic5 = SpawnProp("prop_planning_photo", location2 + new Vector3(0f, 0f, -0.4f));
+                                ApartCam = World.CreateCamera(location2 + new Vector3(0f, -2f, 0f), Vector3.Zero, 50f);
+                                ApartCam.PointAt(location2);
+                                World.RenderingCamera = ApartCam;
+                                ApartInfoSwitch = 0;
+                                cutsceneswitch = Game.GameTime;
+                            }
+                        }
+                    }
+                    else if (Game.GameTime - cutsceneswitch >= helpInterval)
+                    {
+                        // One prop a helpInterval after the board: the map, then the five pictures.
+                        Prop[] board = { PrepMap, PrepPic1, PrepPic2, PrepPic3, PrepPic4, PrepPic5 };
+                        cutsceneswitch = Game.GameTime;
+                        if (ApartInfoSwitch < board.Length)
+                        {
+                            ApartCam.PointAt(board[ApartInfoSwitch].Position);
+                            ApartInfoSwitch++;
+                        }
+                        else
+                        {
+                            World.RenderingCamera = null;
+                            ApartCam.Destroy();
+                            ApartInfo = false;
+                            Save(1);
+                        }
+                    }
+                    break;
+            }
+        }
+        /// <summary>
+        /// Go to P (r): moves missionBlip to P with its route shown; true once the player is within r
+        /// metres of P.
+        /// </summary>
+        private bool GoTo(Vector3 P, float r)
+        {
+            missionBlip.Position = P;
+            missionBlip.ShowRoute = true;
+            return Game.Player.Character.Position.DistanceTo(P) < r;
+        }
+        /// <summary>
+        /// Shows the help text no more often than every helpInterval ms.
+        /// </summary>
+        private void Help(string text)
+        {
+            if (Game.GameTime - lastHelpTime >= helpInterval)
+            {
+                DisplayHelpText(text);
+                lastHelpTime = Game.GameTime;
+            }
+        }
+        private bool Pressed()
+        {
+            return Game.IsControlJustPressed(2, GTA.Control.Context);
+        }
+        /// <summary>
+        /// Renders ApartCam on target for ms, timed from cutsceneswitch; true once the shot is over and
+        /// rendering is given back.
+        /// </summary>
+        private bool Shot(Vector3 target, int ms)
+        {
+            if (World.RenderingCamera == null)
+            {
+                ApartCam = World.CreateCamera(target + new Vector3(0f, -4f, 2f), Vector3.Zero, 50f);
+                ApartCam.PointAt(target);
+                World.RenderingCamera = ApartCam;
+                cutsceneswitch = Game.GameTime;
+            }
+            if (Game.GameTime - cutsceneswitch < ms)
+            {
+                return false;
+            }
+            World.RenderingCamera = null;
+            ApartCam.Destroy();
+            return true;
+        }
+        /// <summary>
+        /// Writes the stage to the settings file and reloads it, so the stage's state is taken up now
+        /// and after a reload.
+        /// </summary>
+        private void Save(int N)
+        {
+            HeistStage = N;
+            Config.SetValue("Setup", "HeistStage", N);
+            Config.Save();
+            LoadIniFile(@"scripts\HumaneLabsRaid.ini");
+        }
+        private void Pass(int N)
+        {
+            Run_missionPass();
+            Save(N);
+        }
+        /// <summary>
+        /// The Spawn helpers return null when the model comes back unloaded.
+        /// </summary>
+        private Ped SpawnPed(Model model, Vector3 P)
+        {
+            return model.IsLoaded ? World.CreatePed(model, P) : null;
+        }
+        /// <summary>
+        /// Spawns the nth enemy of a group on a ring around P and adds it to pedList.
+        /// </summary>
+        private Ped Enemy(GTA.Native.PedHash model, Vector3 P, int n)
+        {
+            Ped ped = SpawnPed(RequestModel(model), P + HeadingToDirection(n * 20f) * 8f);
+            if (ped != null)
+            {
+                pedList.Add(ped);
+            }
+            return ped;
+        }
+        private Vehicle SpawnVehicle(GTA.Native.VehicleHash model, Vector3 P, float heading)
+        {
+            Model m = RequestModel(model);
+            return m.IsLoaded ? World.CreateVehicle(m, P, heading) : null;
+        }
+        private Prop SpawnProp(string model, Vector3 P)
+        {
+            Model m = RequestModel(model);
+            return m.IsLoaded ? World.CreateProp(m, P, Vector3.Zero, false, false) : null;
+        }
+        /// <summary>
         /// Captures NonCutscene's current drawable and texture for each of the 12 component slots
         /// into CutscenePed1Comp, so GetPedOutfitCutscene can copy the outfit onto another ped
         /// later. Only "MP_1" is handled; any other value leaves the stored outfit unchanged.
