@@ -135,6 +135,12 @@ namespace HumaneLabsHeist
         //Apart
         private Vector3 location2 = new Vector3(-774.8809f, 312.302f, 85.6982f);
 
+        //Setup 1
+        private Vector3 KeyCodeSite = new Vector3(105f, -744f, 45.7f);
+        //Setup 2
+        private Vector3 InsurgentYard = new Vector3(486f, -3110f, 6.1f);
+        private Vector3 InsurgentDrop = new Vector3(1399f, 3614f, 34.9f);
+
         /// <summary>
         /// A single shared instance, so repeated draws in quick succession do not reuse the same
         /// seed.
@@ -256,6 +262,137 @@ namespace HumaneLabsHeist
                         }
                     }
                     break;
+                case missionState.Start1:
+                    if (GoTo(locationBlip, 3f))
+                    {
+                        Run_Setup_1();
+                        PacTrack();
+                        missionProgress = missionState.cutscene2;
+                    }
+                    break;
+                case missionState.cutscene2:
+                    if (Phone == null)
+                    {
+                        Phone = SpawnProp("prop_npc_phone", player.Position);
+                        Attach(Phone, player, player.GetBoneIndex(Bone.PH_R_Hand));
+                    }
+                    if (Shot(player.Position, 5000))
+                    {
+                        Phone?.Delete();
+                        Phone = null;
+                        missionProgress = missionState.FIBSpawn;
+                    }
+                    break;
+                case missionState.FIBSpawn:
+                    if (GoTo(KeyCodeSite, 100f))
+                    {
+                        Cop1 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 1);
+                        Cop2 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 2);
+                        Cop3 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 3);
+                        Cop4 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 4);
+                        Cop5 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 5);
+                        Cop6 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 6);
+                        Cop7 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 7);
+                        Cop8 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 8);
+                        Cop9 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 9);
+                        Cop10 = Enemy(GTA.Native.PedHash.Cop01SMY, KeyCodeSite, 10);
+                        Sec1 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 11);
+                        Sec2 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 12);
+                        Sec3 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 13);
+                        Sec4 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 14);
+                        Sec5 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 15);
+                        Sec6 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 16);
+                        Sec7 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 17);
+                        Sec8 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 18);
+                        Sec9 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 19);
+                        Sec10 = Enemy(GTA.Native.PedHash.Security01SMM, KeyCodeSite, 20);
+                        ArmPeds();
+                        TasksPeds();
+                        missionProgress = missionState.FIBSpawn2;
+                    }
+                    break;
+                case missionState.FIBSpawn2:
+                    CheckPeds();
+                    CheckCopPeds();
+                    CheckSecPeds();
+                    if (pedList.Count == 0)
+                    {
+                        if (KeyCard == null)
+                        {
+                            KeyCard = SpawnProp("prop_cs_swipe_card", KeyCodeSite);
+                            KeyCard?.AddBlip();
+                        }
+                        else if (player.Position.DistanceTo(KeyCard.Position) < 1.5f)
+                        {
+                            KeyCard.Delete();
+                            KeyCard = null;
+                            Pass(2);
+                        }
+                    }
+                    break;
+                case missionState.NotStarted2:
+                    if (GoTo(locationBlip, 3f))
+                    {
+                        Run_Setup_2();
+                        PacTrack2();
+                        missionProgress = missionState.Insurgentspawn;
+                    }
+                    break;
+                case missionState.Insurgentspawn:
+                    if (GoTo(InsurgentYard, 100f))
+                    {
+                        Insurgent1 = SpawnVehicle(GTA.Native.VehicleHash.Insurgent, InsurgentYard, 90f);
+                        Insurgent1?.AddBlip();
+                        Enemy(GTA.Native.PedHash.Marine01SMY, InsurgentYard, 1);
+                        Enemy(GTA.Native.PedHash.Marine01SMY, InsurgentYard, 6);
+                        Enemy(GTA.Native.PedHash.Marine01SMY, InsurgentYard, 11);
+                        Enemy(GTA.Native.PedHash.Marine01SMY, InsurgentYard, 16);
+                        ArmPeds();
+                        TasksPeds();
+                        missionProgress = missionState.StealInsurgent;
+                    }
+                    break;
+                case missionState.StealInsurgent:
+                    CheckPeds();
+                    if (player.IsInVehicle(Insurgent1))
+                    {
+                        missionProgress = missionState.StealInsurgent2;
+                    }
+                    break;
+                case missionState.StealInsurgent2:
+                    Vector3 back = HeadingToDirection(Insurgent1.Heading) * -12f;
+                    ChaseIns1 = SpawnVehicle(GTA.Native.VehicleHash.Insurgent, Insurgent1.Position + back, Insurgent1.Heading);
+                    ChaseIns2 = SpawnVehicle(GTA.Native.VehicleHash.Insurgent, Insurgent1.Position + back * 2f, Insurgent1.Heading);
+                    Chaser(ChaseIns1);
+                    Chaser(ChaseIns2);
+                    GoTo(InsurgentDrop, 5f);
+                    missionProgress = missionState.StealInsurgent3;
+                    break;
+                case missionState.StealInsurgent3:
+                    DriverSpeed(ChaseIns1?.Driver, ChaseIns1);
+                    DriverSpeed(ChaseIns2?.Driver, ChaseIns2);
+                    CheckPeds();
+                    if (Insurgent1.Position.DistanceTo(InsurgentDrop) < 5f)
+                    {
+                        missionProgress = missionState.InsurgentDeliver;
+                    }
+                    break;
+                case missionState.InsurgentDeliver:
+                    if (!player.IsInVehicle(Insurgent1))
+                    {
+                        LetGo(Insurgent1);
+                        LetGo(ChaseIns1);
+                        LetGo(ChaseIns2);
+                        RemovePeds();
+                        missionProgress = missionState.midcutscene;
+                    }
+                    break;
+                case missionState.midcutscene:
+                    if (Shot(InsurgentDrop, 5000))
+                    {
+                        Pass(3);
+                    }
+                    break;
             }
         }
         /// <summary>
@@ -332,12 +469,39 @@ namespace HumaneLabsHeist
         /// </summary>
         private Ped Enemy(GTA.Native.PedHash model, Vector3 P, int n)
         {
-            Ped ped = SpawnPed(RequestModel(model), P + HeadingToDirection(n * 20f) * 8f);
+            Ped ped = SpawnPed(RequestModel(model), P + HeadingToDirection(n * 18f) * 8f);
             if (ped != null)
             {
                 pedList.Add(ped);
             }
             return ped;
+        }
+        /// <summary>
+        /// Seats an enemy at the wheel of v, chasing the player.
+        /// </summary>
+        private void Chaser(Vehicle v)
+        {
+            Ped driver = v == null ? null : Enemy(GTA.Native.PedHash.Marine01SMY, v.Position, 0);
+            if (driver != null)
+            {
+                driver.SetIntoVehicle(v, VehicleSeat.Driver);
+                driver.Task.VehicleChase(Game.Player.Character);
+            }
+        }
+        /// <summary>
+        /// Lets the game have the entity back, without its blip.
+        /// </summary>
+        private void LetGo(Entity entity)
+        {
+            if (entity != null)
+            {
+                entity.CurrentBlip.Remove();
+                entity.MarkAsNoLongerNeeded();
+            }
+        }
+        private void Attach(Prop prop, Entity to, int bone)
+        {
+            Function.Call(Hash.ATTACH_ENTITY_TO_ENTITY, prop, to, bone, 0f, 0f, 0f, 0f, 0f, 0f, 0, 0, 0, 0, 2, 1);
         }
         private Vehicle SpawnVehicle(GTA.Native.VehicleHash model, Vector3 P, float heading)
         {

@@ -23,6 +23,8 @@ public class Heist
         Directory.CreateDirectory(Path.GetDirectoryName(ini));
         if (stage != null) File.WriteAllText(ini, "[Setup]\nHeistStage=" + stage + "\n");
         Host.Output = Printed.Add;
+        // A new load of the script starts its statics afresh, as the host's new domain does.
+        typeof(Script).GetField("Speed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
         Script = (Script)Host.Start(new[] { typeof(Script) })[0];
         Host.Tick();
     }

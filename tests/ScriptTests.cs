@@ -96,7 +96,6 @@ public class ScriptTests
         Ped driver = World.CreatePed(new Model("a"), Vector3.Zero), passenger = World.CreatePed(new Model("b"), Vector3.Zero);
         driver.SetIntoVehicle(car, VehicleSeat.Driver);
         passenger.SetIntoVehicle(car, VehicleSeat.Passenger);
-        typeof(Script).GetField("Speed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
         MethodInfo driverSpeed = typeof(Script).GetMethod("DriverSpeed", BindingFlags.NonPublic | BindingFlags.Static);
         driverSpeed.Invoke(null, new object[] { passenger, car });
         Assert.Equal(0f, passenger.DrivingSpeed);
