@@ -140,6 +140,16 @@ namespace HumaneLabsHeist
         //Setup 2
         private Vector3 InsurgentYard = new Vector3(486f, -3110f, 6.1f);
         private Vector3 InsurgentDrop = new Vector3(1399f, 3614f, 34.9f);
+        //Setup 3
+        private Vector3 CarrierDeck = new Vector3(3084f, -4686f, 27.3f);
+        private Vector3 CarrierBreaker = new Vector3(3089f, -4707f, 15f);
+        private Vector3 CarrierConsole = new Vector3(3082f, -4691f, 27.3f);
+        private Vector3 Airfield = new Vector3(1720f, 3255f, 41f);
+        //Setup 4
+        private Vector3 MilitaryBase = new Vector3(-2145f, 3020f, 32.8f);
+        private Vector3 Helipad = new Vector3(1770f, 3240f, 42.1f);
+        //Setup 5
+        private Vector3 EMPDrop = new Vector3(3460f, 3670f, 33f);
 
         /// <summary>
         /// A single shared instance, so repeated draws in quick succession do not reuse the same
@@ -391,6 +401,207 @@ namespace HumaneLabsHeist
                     if (Shot(InsurgentDrop, 5000))
                     {
                         Pass(3);
+                    }
+                    break;
+                case missionState.NotStarted3:
+                    if (GoTo(locationBlip, 3f))
+                    {
+                        Run_Setup_3();
+                        PacTrack3();
+                        missionProgress = missionState.Acarrierlocation;
+                    }
+                    break;
+                case missionState.Acarrierlocation:
+                    // missionBlip is not on the deck yet only on this state's first tick.
+                    if (missionBlip.Position != CarrierDeck)
+                    {
+                        Method_Carrier();
+                    }
+                    if (GoTo(CarrierDeck, 100f))
+                    {
+                        missionProgress = missionState.ACarrierPeds;
+                    }
+                    break;
+                case missionState.ACarrierPeds:
+                    ACGuard1 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 1);
+                    ACGuard2 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 2);
+                    ACGuard3 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 3);
+                    ACGuard4 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 4);
+                    ACGuard5 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 5);
+                    ACGuard6 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 6);
+                    ACGuard7 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 7);
+                    ACGuard8 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 8);
+                    ACGuard9 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 9);
+                    ACGuard10 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 10);
+                    ACGuard11 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 11);
+                    ACGuard12 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 12);
+                    ACGuard13 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 13);
+                    ACGuard14 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 14);
+                    ACGuard15 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 15);
+                    ACGuard16 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 16);
+                    ACGuard17 = Enemy(GTA.Native.PedHash.Marine01SMY, CarrierDeck, 17);
+                    ArmPeds();
+                    TasksPeds();
+                    missionProgress = missionState.ACarrierPeds2;
+                    break;
+                case missionState.ACarrierPeds2:
+                    CheckPeds();
+                    CheckACGuardPeds();
+                    if (pedList.Count == 0 && GoTo(CarrierBreaker, 1.5f))
+                    {
+                        Help("Press ~INPUT_CONTEXT~ to trip the breaker");
+                        if (Pressed())
+                        {
+                            missionProgress = missionState.breakertripped;
+                        }
+                    }
+                    break;
+                case missionState.breakertripped:
+                    if (GoTo(CarrierConsole, 1.5f))
+                    {
+                        barperc = 0;
+                        barperchalf = false;
+                        missionProgress = missionState.ConsoleHack;
+                    }
+                    break;
+                case missionState.ConsoleHack:
+                    // The bar fills over 10 s of holding Context, and keeps its level while released.
+                    if (Game.IsControlPressed(2, GTA.Control.Context))
+                    {
+                        barperc = Math.Min(1f, barperc + Game.LastFrameTime / 10f);
+                    }
+                    if (!barperchalf && barperc >= 0.5f)
+                    {
+                        barperchalf = true;
+                    }
+                    drawSprite2("timerbars", "all_black_bg", xcoord, 0.9f, widths, 0.03f, 0, 0, 0, 180);
+                    drawSprite2("timerbars", "all_white_bg", progressxcoord(barperc), 0.9f, progresswidth(barperc), 0.03f, 255, 255, 255, 255);
+                    drawText("HACKING", 0.82f, 0.885f, 1f, 255, 255, 255);
+                    if (barperc >= 1f)
+                    {
+                        missionProgress = missionState.HydraSteal;
+                    }
+                    break;
+                case missionState.HydraSteal:
+                    if (Hydra == null)
+                    {
+                        Hydra = SpawnVehicle(GTA.Native.VehicleHash.Hydra, CarrierDeck + new Vector3(0f, 20f, 0f), 0f);
+                        Hydra?.AddBlip();
+                    }
+                    else if (player.IsInVehicle(Hydra))
+                    {
+                        missionProgress = missionState.HydraDeliver;
+                    }
+                    break;
+                case missionState.HydraDeliver:
+                    if (GoTo(Airfield, 20f))
+                    {
+                        LetGo(Hydra);
+                        Hydra = null;
+                        Pass(4);
+                    }
+                    break;
+                case missionState.NotStarted4:
+                    if (GoTo(locationBlip, 3f))
+                    {
+                        Run_Setup_4();
+                        PacTrack();
+                        missionProgress = missionState.ValkyrieSpawn;
+                    }
+                    break;
+                case missionState.ValkyrieSpawn:
+                    if (GoTo(MilitaryBase, 150f))
+                    {
+                        Valkyrie = SpawnVehicle(GTA.Native.VehicleHash.Valkyrie, MilitaryBase, 0f);
+                        Valkyrie?.AddBlip();
+                        Enemy(GTA.Native.PedHash.Marine01SMY, MilitaryBase, 1);
+                        Enemy(GTA.Native.PedHash.Marine01SMY, MilitaryBase, 6);
+                        Enemy(GTA.Native.PedHash.Marine01SMY, MilitaryBase, 11);
+                        Enemy(GTA.Native.PedHash.Marine01SMY, MilitaryBase, 16);
+                        ArmPeds();
+                        missionProgress = missionState.VPedTasks;
+                    }
+                    break;
+                case missionState.VPedTasks:
+                    if (Valkyrie != null && player.Position.DistanceTo(Valkyrie.Position) < 50f)
+                    {
+                        TasksPeds();
+                        missionProgress = missionState.ValkyrieSteal;
+                    }
+                    break;
+                case missionState.ValkyrieSteal:
+                    CheckPeds();
+                    if (player.IsInVehicle(Valkyrie))
+                    {
+                        missionProgress = missionState.ValkyrieDeliver;
+                    }
+                    break;
+                case missionState.ValkyrieDeliver:
+                    if (GoTo(Helipad, 20f))
+                    {
+                        LetGo(Valkyrie);
+                        RemovePeds();
+                        Pass(5);
+                    }
+                    break;
+                case missionState.NotStarted5:
+                    if (GoTo(locationBlip, 3f))
+                    {
+                        Run_Setup_5();
+                        PacTrack2();
+                        missionProgress = missionState.EMPDeliver;
+                    }
+                    break;
+                case missionState.EMPDeliver:
+                    if (InsurgentEMP == null)
+                    {
+                        InsurgentEMP = SpawnVehicle(GTA.Native.VehicleHash.Insurgent, player.Position + new Vector3(5f, 0f, 0f), 0f);
+                        EMP = InsurgentEMP == null ? null : SpawnProp("hei_prop_heist_emp", InsurgentEMP.Position);
+                        Attach(EMP, InsurgentEMP, 0);
+                        InsurgentEMP?.AddBlip();
+                    }
+                    else if (player.IsInVehicle(InsurgentEMP))
+                    {
+                        missionProgress = missionState.EMPDeliver2;
+                    }
+                    break;
+                case missionState.EMPDeliver2:
+                    if (BuyerVehicle == null)
+                    {
+                        BuyerVehicle = SpawnVehicle(GTA.Native.VehicleHash.Granger, EMPDrop + new Vector3(8f, 0f, 0f), 0f);
+                    }
+                    if (GoTo(EMPDrop, 5f))
+                    {
+                        missionProgress = missionState.EMPDelivered;
+                    }
+                    break;
+                case missionState.EMPDelivered:
+                    if (!player.IsInVehicle(InsurgentEMP))
+                    {
+                        EMP?.Delete();
+                        LetGo(InsurgentEMP);
+                        LetGo(BuyerVehicle);
+                        EMP = null;
+                        InsurgentEMP = null;
+                        BuyerVehicle = null;
+                        missionProgress = missionState.FinaleCutsceneint;
+                    }
+                    break;
+                case missionState.FinaleCutsceneint:
+                    if (CutscenePed1 == null)
+                    {
+                        CutscenePed1 = SpawnPed(RequestModel(player.Model.Hash), location2);
+                        SetPedOutfitCutscene("MP_1", player);
+                        if (CutscenePed1 != null)
+                        {
+                            GetPedOutfitCutscene("MP_1", CutscenePed1);
+                        }
+                    }
+                    if (Shot(location2, 5000))
+                    {
+                        CutscenePed1?.Delete();
+                        CutscenePed1 = null;
+                        Pass(6);
                     }
                     break;
             }
