@@ -150,6 +150,14 @@ namespace HumaneLabsHeist
         private Vector3 Helipad = new Vector3(1770f, 3240f, 42.1f);
         //Setup 5
         private Vector3 EMPDrop = new Vector3(3460f, 3670f, 33f);
+        //Finale
+        private Vector3 LabsLandingPad = new Vector3(3568f, 3792f, 30f);
+        private Vector3 SecondReader = new Vector3(3536f, 3669f, 28.1f);
+        private Vector3 Lab = new Vector3(3559f, 3674f, 28.1f);
+        private Vector3 LabsExit = new Vector3(3597f, 3713f, 29.7f);
+        private Vector3 Shore = new Vector3(3850f, 3720f, 1f);
+        private Vector3 Water = new Vector3(3870f, 3730f, -2f);
+        private Vector3 DinghySpot = new Vector3(3900f, 3740f, 0.5f);
 
         /// <summary>
         /// A single shared instance, so repeated draws in quick succession do not reuse the same
@@ -604,6 +612,146 @@ namespace HumaneLabsHeist
                         Pass(6);
                     }
                     break;
+                case missionState.NotStarted6:
+                    if (GoTo(locationBlip, 3f))
+                    {
+                        Run_Finale_Start();
+                        PacTrack_Finale();
+                        missionProgress = missionState.ValkyrieEnter;
+                    }
+                    break;
+                case missionState.ValkyrieEnter:
+                    if (Valkyrie2 == null)
+                    {
+                        Valkyrie2 = SpawnVehicle(GTA.Native.VehicleHash.Valkyrie, player.Position + new Vector3(6f, 0f, 0f), 0f);
+                        Michael = Crew(GTA.Native.PedHash.Michael, VehicleSeat.Passenger);
+                        Franklin = Crew(GTA.Native.PedHash.Franklin, VehicleSeat.LeftRear);
+                        Trevor = Crew(GTA.Native.PedHash.Trevor, VehicleSeat.RightRear);
+                        Valkyrie2?.AddBlip();
+                    }
+                    else if (player.IsInVehicle(Valkyrie2))
+                    {
+                        missionProgress = missionState.ValkyrieTask;
+                    }
+                    break;
+                case missionState.ValkyrieTask:
+                    if (GoTo(LabsLandingPad, 30f))
+                    {
+                        missionProgress = missionState.ValkyrieTask2;
+                    }
+                    break;
+                case missionState.ValkyrieTask2:
+                    Michael.Task.LeaveVehicle();
+                    Franklin.Task.LeaveVehicle();
+                    Trevor.Task.LeaveVehicle();
+                    missionProgress = missionState.ValkyrieTask3;
+                    break;
+                case missionState.ValkyrieTask3:
+                    if (!player.IsInVehicle(Valkyrie2))
+                    {
+                        Michael.Task.GoTo(new Vector3(3531.862f, 3667.084f, 28.11628f));
+                        missionProgress = missionState.Raid1;
+                    }
+                    break;
+                case missionState.Raid1:
+                    MichaelKeyCard();
+                    break;
+                case missionState.Raid2:
+                    if (GoTo(SecondReader, 1f))
+                    {
+                        Help("Press ~INPUT_CONTEXT~ to swipe the card");
+                        if (Pressed())
+                        {
+                            KeyCard = SpawnProp("ch_prop_swipe_card_01a", player.Position);
+                            Attach(KeyCard, player, player.GetBoneIndex(Bone.PH_L_Hand));
+                            KeyCardAnim2 = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, SecondReader.X, SecondReader.Y, SecondReader.Z, 0.0, 0.0, 265.1548f, 2);
+                            Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, player, KeyCardAnim2, LoadDict("anim@heists@humane_labs@finale@keycards"), "ped_b_enter", 1f, -1f, 3341, 16, 1148846080, 0);
+                            missionProgress = missionState.Raid3;
+                        }
+                    }
+                    break;
+                case missionState.Raid3:
+                    // missionBlip is not on the lab yet only on this state's first tick.
+                    if (missionBlip.Position != Lab)
+                    {
+                        Enemy(GTA.Native.PedHash.Blackops01SMY, Lab, 1);
+                        Enemy(GTA.Native.PedHash.Blackops01SMY, Lab, 4);
+                        Enemy(GTA.Native.PedHash.Blackops01SMY, Lab, 7);
+                        Enemy(GTA.Native.PedHash.Blackops01SMY, Lab, 10);
+                        Enemy(GTA.Native.PedHash.Blackops01SMY, Lab, 13);
+                        Enemy(GTA.Native.PedHash.Blackops01SMY, Lab, 16);
+                        ArmPeds();
+                        TasksPeds();
+                    }
+                    CheckPeds();
+                    if (GoTo(Lab, 2f))
+                    {
+                        missionProgress = missionState.Raid4;
+                    }
+                    break;
+                case missionState.Raid4:
+                    CheckPeds();
+                    if (pedList.Count == 0)
+                    {
+                        missionProgress = missionState.LeaveHL;
+                    }
+                    break;
+                case missionState.LeaveHL:
+                    if (GoTo(LabsExit, 3f))
+                    {
+                        missionProgress = missionState.LeaveHL2;
+                    }
+                    break;
+                case missionState.LeaveHL2:
+                    if (GoTo(Shore, 5f))
+                    {
+                        Dinghy = SpawnVehicle(GTA.Native.VehicleHash.Dinghy, DinghySpot, 0f);
+                        Dinghy?.AddBlip();
+                        missionProgress = missionState.WaterDive;
+                    }
+                    break;
+                case missionState.WaterDive:
+                    if (GoTo(Water, 5f))
+                    {
+                        missionProgress = missionState.Swimming;
+                    }
+                    break;
+                case missionState.Swimming:
+                    if (player.IsInVehicle(Dinghy))
+                    {
+                        missionProgress = missionState.FinaleCutsceneExt;
+                    }
+                    break;
+                case missionState.FinaleCutsceneExt:
+                    if (Shot(Dinghy.Position, 5000))
+                    {
+                        PlayedFinalAnim = true;
+                        missionProgress = missionState.FinaleCutsceneExt2;
+                    }
+                    break;
+                case missionState.FinaleCutsceneExt2:
+                    if (Shot(Dinghy.Position + new Vector3(0f, 10f, 0f), 5000))
+                    {
+                        PlayedExitAnim = true;
+                        missionProgress = missionState.FinaleCutsceneCel;
+                    }
+                    break;
+                case missionState.FinaleCutsceneCel:
+                    LetGo(Michael);
+                    LetGo(Franklin);
+                    LetGo(Trevor);
+                    LetGo(Valkyrie2);
+                    LetGo(Dinghy);
+                    KeyCard?.Delete();
+                    Michael = null;
+                    Franklin = null;
+                    Trevor = null;
+                    Valkyrie2 = null;
+                    KeyCard = null;
+                    RemovePeds();
+                    Run_missionPass_2();
+                    Save(0);
+                    break;
             }
         }
         /// <summary>
@@ -698,6 +846,20 @@ namespace HumaneLabsHeist
                 driver.SetIntoVehicle(v, VehicleSeat.Driver);
                 driver.Task.VehicleChase(Game.Player.Character);
             }
+        }
+        /// <summary>
+        /// Seats a crew member in Valkyrie2, with a blue blip.
+        /// </summary>
+        private Ped Crew(GTA.Native.PedHash model, VehicleSeat seat)
+        {
+            Ped ped = Valkyrie2 == null ? null : SpawnPed(RequestModel(model), Valkyrie2.Position);
+            if (ped != null)
+            {
+                ped.SetIntoVehicle(Valkyrie2, seat);
+                ped.AddBlip();
+                ped.CurrentBlip.Color = BlipColor.Blue;
+            }
+            return ped;
         }
         /// <summary>
         /// Lets the game have the entity back, without its blip.

@@ -31,7 +31,7 @@ public class Heist
 
     public static Ped Player => Game.Player.Character;
     public string State => Field("missionProgress").ToString();
-    public object Field(string name) => typeof(Script).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Script);
+    public object Field(string name) => typeof(Script).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Script);
     public Vector3 Point(string name) => (Vector3)Field(name);
     public string Saved => File.ReadAllText(ini);
 
