@@ -13,7 +13,7 @@ using GTA.Native;
 
 namespace GTA
 {
-    public struct RoadNode
+    internal struct RoadNode
     {
         public Vector3 Position;
         public int Flags;
@@ -163,7 +163,7 @@ namespace GTA
         }
 
         /// <summary>The game's string hash (one-at-a-time), of the lower-cased text.</summary>
-        public static int Joaat(string text)
+        internal static int Joaat(string text)
         {
             uint hash = 0;
             foreach (char c in text.ToLowerInvariant())

@@ -47,7 +47,6 @@ namespace GTA
         public int Health { get; set; } = 200;
         public bool IsDead => Health <= 0;
         public Vector3 Velocity => Vector3.Zero;
-        public bool Exists() => World.Entities.Contains(this);
         /// <summary>A blip that no longer exists, or none, gives a blip whose removal does nothing.</summary>
         public Blip CurrentBlip => blip ?? new Blip(Vector3.Zero, this, false);
         public Blip AddBlip() => blip = new Blip(Position, this, true);
@@ -182,11 +181,9 @@ namespace GTA
 
     public sealed class Camera
     {
-        internal Camera(Vector3 position) { Handle = ++Host.Handles; Position = position; }
+        internal Camera() { Handle = ++Host.Handles; }
         public int Handle { get; }
-        public Vector3 Position { get; set; }
         public void PointAt(Vector3 target) => Host.Log(this + " points at " + target);
-        public void PointAt(Entity target) => Host.Log(this + " points at " + target);
         public void Destroy() => Host.Log("destroy " + this);
         public override string ToString() => "Camera#" + Handle;
     }
@@ -230,7 +227,7 @@ namespace GTA
 
         public static Camera CreateCamera(Vector3 position, Vector3 rotation, float fov)
         {
-            var camera = new Camera(position);
+            var camera = new Camera();
             Host.Log("create " + camera + " at " + position);
             return camera;
         }
