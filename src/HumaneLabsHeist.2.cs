@@ -41,9 +41,9 @@ namespace HumaneLabsHeist
         }
 
         /// <summary>
-        /// Converts a game heading in degrees into a flat unit vector, with 0 giving (1,0,0) and 90
-        /// giving (0,1,0). Adding 360 to negative headings leaves the result the same, since sin
-        /// and cos repeat every 360 degrees.
+        /// Converts a game heading in degrees into a flat unit vector, with 0 (north) giving (0,1,0)
+        /// and 90 (west) giving (-1,0,0). Adding 360 to negative headings leaves the result the
+        /// same, since sin and cos repeat every 360 degrees.
         /// </summary>
         Vector3 HeadingToDirection(float _heading)
         {
@@ -51,7 +51,7 @@ namespace HumaneLabsHeist
                 _heading += 360;
 
             float _h = (float)(_heading * Math.PI / 180);
-            Vector3 _direction = new Vector3((float)Math.Cos(_h), (float)Math.Sin(_h), 0f);
+            Vector3 _direction = new Vector3(-(float)Math.Sin(_h), (float)Math.Cos(_h), 0f);
             return _direction;
         }
 

@@ -29,6 +29,9 @@ public class SetupTests
         Host.Road(heist.Point("InsurgentYard"), (int)Script.PathnodeFlags.Freeway, false);
         Host.Tick(2);
         Assert.Equal(35f, ((Vehicle)heist.Field("ChaseIns1")).Driver.DrivingSpeed);
+        // Heading 90 faces west, so the chasers start east of the Insurgent, behind it.
+        Assert.Equal(90f, ((Vehicle)heist.Field("Insurgent1")).Heading);
+        Assert.True(((Vehicle)heist.Field("ChaseIns1")).Position.DistanceTo(heist.Point("InsurgentYard") + new GTA.Math.Vector3(12f, 0f, 0f)) < 0.01f);
         heist.Go("InsurgentDrop");
         heist.Leave();
         Host.Tick(101);
