@@ -317,12 +317,12 @@ namespace HumaneLabsHeist
                             float brakeIntensity = 0.01f;
                             Speed = newSpeed;
 
-                            // When the car is faster than the new limit, the cap is set just below
-                            // its current speed rather than straight to the limit. The cut is
-                            // small: 0.01 × 0.016 s ≈ 0.00016 per call at 60 fps.
+                            // When the car is faster than the new limit, the cap goes straight to
+                            // the limit, and the cruise speed is set just below its current speed,
+                            // so the cap is what slows the car down to the limit.
                             if (v.Speed > Speed)
                             {
-                                p.MaxDrivingSpeed = v.Speed - (brakeIntensity * Game.LastFrameTime);
+                                p.MaxDrivingSpeed = Speed;
                                 p.DrivingSpeed = v.Speed - (brakeIntensity * Game.LastFrameTime);
                             }
                             else

@@ -101,5 +101,11 @@ public class ScriptTests
         Assert.Equal(0f, passenger.DrivingSpeed);
         driverSpeed.Invoke(null, new object[] { driver, car });
         Assert.Equal(16f, driver.DrivingSpeed);
+        // Onto a slower road at 16: the cap drops to its limit.
+        car.Speed = 16f;
+        car.Position = new Vector3(200f, 0f, 0f);
+        Host.Road(car.Position, (int)Script.PathnodeFlags.Slow, false);
+        driverSpeed.Invoke(null, new object[] { driver, car });
+        Assert.Equal(9f, driver.MaxDrivingSpeed);
     }
 }

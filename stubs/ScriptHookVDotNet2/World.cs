@@ -109,7 +109,7 @@ namespace GTA
         internal readonly Dictionary<VehicleSeat, Ped> Seats = new Dictionary<VehicleSeat, Ped>();
         internal Vehicle(Model model, Vector3 position) : base(model, position) { }
         public Ped Driver => Seats.TryGetValue(VehicleSeat.Driver, out Ped driver) ? driver : null;
-        public float Speed => 0f;
+        public float Speed { get; set; }
         public bool IsSeatFree(VehicleSeat seat) => seat == VehicleSeat.Any ? Seats.Count < 4 : !Seats.ContainsKey(seat);
         public override void Delete() { foreach (Ped ped in Seats.Values.ToList()) ped.LeaveVehicle(); base.Delete(); }
     }
