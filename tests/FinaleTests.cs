@@ -16,6 +16,7 @@ public class FinaleTests
         heist.Leave();
         Host.Tick(3);
         Assert.Equal("Raid2", heist.State);
+        Assert.Contains(heist.Field("Michael") + " played ped_a_enter", heist.Printed);
         heist.Go("SecondReader");
         heist.Press();
         heist.Go("Lab");

@@ -32,6 +32,7 @@ namespace GTA
         internal static readonly HashSet<Control> Held = new HashSet<Control>(), JustPressed = new HashSet<Control>();
         static readonly HashSet<Control> pressNext = new HashSet<Control>();
         internal static int Handles, Scenes, GameTime;
+        internal static readonly HashSet<int> ScenesPlayed = new HashSet<int>();
         internal static float LastFrameTime;
         internal static Player Player;
         static List<Script> scripts = new List<Script>();
@@ -44,6 +45,7 @@ namespace GTA
             Calls.Clear();
             Roads.Clear();
             Dictionaries.Clear();
+            ScenesPlayed.Clear();
             Held.Clear();
             JustPressed.Clear();
             pressNext.Clear();
@@ -91,6 +93,12 @@ namespace GTA
             GameTime += elapsed;
             LastFrameTime = elapsed / 1000f;
             JustPressed.Clear();
+            foreach (Ped ped in World.GetAllPeds().Where(p => p.Clip != null))
+            {
+                ScenesPlayed.Add(ped.Scene);
+                Log(ped + " played " + ped.Clip);
+                ped.Clip = null;
+            }
             lastFrame = thisFrame;
             thisFrame = new HashSet<string>();
         }

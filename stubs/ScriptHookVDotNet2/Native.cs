@@ -31,7 +31,8 @@ namespace GTA.Native
         ADD_TEXT_COMMAND_COMPONENT_SCALEFORM_TEXT = 1, ADD_TEXT_COMPONENT_SUBSTRING_PLAYER_NAME, ATTACH_ENTITY_TO_ENTITY,
         BEGIN_TEXT_COMMAND_DISPLAY_HELP, CREATE_SYNCHRONIZED_SCENE, DRAW_SPRITE, DRAW_TEXT, END_TEXT_COMMAND_DISPLAY_HELP,
         GET_HASH_KEY, GET_NTH_CLOSEST_VEHICLE_NODE_ID, GET_PED_DRAWABLE_VARIATION, GET_PED_TEXTURE_VARIATION,
-        GET_VEHICLE_NODE_IS_SWITCHED_OFF, GET_VEHICLE_NODE_PROPERTIES, HAS_ANIM_DICT_LOADED, HAS_STREAMED_TEXTURE_DICT_LOADED,
+        GET_SYNCHRONIZED_SCENE_PHASE, GET_VEHICLE_NODE_IS_SWITCHED_OFF, GET_VEHICLE_NODE_PROPERTIES, HAS_ANIM_DICT_LOADED,
+        HAS_STREAMED_TEXTURE_DICT_LOADED, IS_SYNCHRONIZED_SCENE_RUNNING,
         PLAY_SYNCHRONIZED_ENTITY_ANIM, REQUEST_ANIM_DICT, REQUEST_IPL, REQUEST_STREAMED_TEXTURE_DICT, SET_PED_COMPONENT_VARIATION,
         SET_TEXT_CENTRE, SET_TEXT_COLOUR, SET_TEXT_ENTRY, SET_TEXT_FONT, SET_TEXT_SCALE, SET_TEXT_WRAP, TASK_SYNCHRONIZED_SCENE,
         TRIGGER_MUSIC_EVENT,
@@ -99,6 +100,15 @@ namespace GTA.Native
                     return Host.Joaat((string)a[0].Value);
                 case Hash.CREATE_SYNCHRONIZED_SCENE:
                     return ++Host.Scenes;
+                case Hash.TASK_SYNCHRONIZED_SCENE:
+                    ped = (Ped)a[0].Value;
+                    ped.Scene = Convert.ToInt32(a[1].Value);
+                    ped.Clip = (string)a[3].Value;
+                    return null;
+                case Hash.IS_SYNCHRONIZED_SCENE_RUNNING:
+                    return !Host.ScenesPlayed.Contains(Convert.ToInt32(a[0].Value));
+                case Hash.GET_SYNCHRONIZED_SCENE_PHASE:
+                    return Host.ScenesPlayed.Contains(Convert.ToInt32(a[0].Value)) ? 1f : 0f;
                 case Hash.GET_VEHICLE_NODE_PROPERTIES:
                     int node = Host.NearestRoad(a);
                     if (node == 0) return false;

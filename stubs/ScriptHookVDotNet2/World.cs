@@ -1,5 +1,6 @@
 // Stand-in for the script host's API (v2): a plain world of peds, vehicles, props, blips and cameras,
-// only the members the script calls. Nothing moves by itself; a task finishes at once.
+// only the members the script calls. Nothing moves by itself; a task finishes at once, and a
+// synchronized scene at the end of the frame in which a ped plays a clip in it.
 using System.Collections.Generic;
 using System.Linq;
 using GTA.Math;
@@ -66,6 +67,8 @@ namespace GTA
     public sealed class Ped : Entity
     {
         internal readonly int[] Drawables = new int[12], Textures = new int[12];
+        internal int Scene;
+        internal string Clip;
         float drivingSpeed, maxDrivingSpeed;
         internal Ped(Model model, Vector3 position) : base(model, position) { Task = new Tasks(this); }
         public Tasks Task { get; }
