@@ -56,6 +56,7 @@ namespace HumaneLabsHeist
                     if(Game.Player.Character != null)
                     {
                         Thread thread;
+                        string text;
                         if (Game.Player.Character.IsInVehicle())
                         {
                             UI.Notify(Game.Player.Character.CurrentVehicle.IsSeatFree(VehicleSeat.Any).ToString());
@@ -70,25 +71,25 @@ namespace HumaneLabsHeist
                             // Clipboard.SetText needs a single-threaded apartment, so the copy
                             // runs on a new thread set to STA and joined before the handler
                             // returns.
-                            thread = new Thread((ThreadStart)(() =>
-                            Clipboard.SetText(Game.Player.Character.CurrentVehicle.Position.X.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Y.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Z.ToString() + "f, "
-                            + Game.Player.Character.CurrentVehicle.Heading.ToString())));
+                            // The text is read first, here on the script thread, where game calls
+                            // belong.
+                            text = Game.Player.Character.CurrentVehicle.Position.X.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Y.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Z.ToString() + "f, "
+                            + Game.Player.Character.CurrentVehicle.Heading.ToString();
+                            thread = new Thread((ThreadStart)(() => Clipboard.SetText(text)));
                         }
                         else
                         {
                             Function.Call(unchecked((Hash)(-4096261949571172242L)), new InputArgument[0]);
-                            thread = new Thread((ThreadStart)(() =>
-                            Clipboard.SetText(Game.Player.Character.Position.X.ToString() + "f, " + Game.Player.Character.Position.Y.ToString() + "f, " + Game.Player.Character.Position.Z.ToString() + "f, "
-                            + Game.Player.Character.Heading.ToString())));
+                            text = Game.Player.Character.Position.X.ToString() + "f, " + Game.Player.Character.Position.Y.ToString() + "f, " + Game.Player.Character.Position.Z.ToString() + "f, "
+                            + Game.Player.Character.Heading.ToString();
+                            thread = new Thread((ThreadStart)(() => Clipboard.SetText(text)));
                         }
 
                         // The apartment state must be set before Start; setting it afterwards
                         // throws.
                         thread.SetApartmentState(ApartmentState.STA);
                         thread.Start();
-                        // Joining blocks the script tick until the clipboard write finishes, so
-                        // the lambda reads the position while the player is still in the same
-                        // state.
+                        // Joining blocks the script tick until the clipboard write finishes.
                         thread.Join();
                     }
                 }
