@@ -24,6 +24,7 @@ namespace HumaneLabsHeist
 
         //Objects
         public ScriptSettings Config;
+        private Scaleform passedScale;
 
         //Bools
         private bool ApartInfo;
@@ -1253,7 +1254,7 @@ namespace HumaneLabsHeist
         }
         /// <summary>
         /// Same layout as the other banners. This is the only one that loads a movie into its
-        /// scaleform before rendering.
+        /// scaleform before rendering, once, the first time it is drawn.
         /// </summary>
         public void MissionPassed_2()
         {
@@ -1263,9 +1264,12 @@ namespace HumaneLabsHeist
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Finale Passed", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
 
-            Scaleform myScale = new Scaleform(0);
-            myScale.Load("instructional_buttons");
-            myScale.Render2D();
+            if (passedScale == null)
+            {
+                passedScale = new Scaleform(0);
+                passedScale.Load("instructional_buttons");
+            }
+            passedScale.Render2D();
         }
     }
 }
