@@ -32,7 +32,7 @@ namespace HumaneLabsHeist
                 // hand straight after.
                 KeyCard2 = World.CreateProp(RequestModel("ch_prop_swipe_card_01a"), new Vector3(266.6945f, 215.1253f, 110.2829f), new Vector3(1, 0, 0), false, false);
                 Function.Call(Hash.ATTACH_ENTITY_TO_ENTITY, KeyCard2, Michael, Michael.GetBoneIndex(Bone.PH_L_Hand), 0f, 0f, 0f, 0f, 0f, 0f, 0, 0, 0, 0, 2, 1);
-                Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, Michael, "ped_b_enter_keycard", "anim@heists@humane_labs@finale@keycards", 1000.0, 1, 1, 1, 0, 0);
+                Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, KeyCard2, "ped_b_enter_keycard", "anim@heists@humane_labs@finale@keycards", 1000.0, 1, 1, 1, 0, 0);
                 // The enter clip plays through before the loop clip is given.
                 while (Function.Call<bool>(Hash.IS_SYNCHRONIZED_SCENE_RUNNING, KeyCardAnim1) && Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, KeyCardAnim1) < 1f) Script.Yield();
                 // The loop clip reuses the same scene handle, so it plays in the same aligned
