@@ -47,13 +47,13 @@ namespace HumaneLabsHeist
         /// and 90 (west) giving (-1,0,0). Adding 360 to negative headings leaves the result the
         /// same, since sin and cos repeat every 360 degrees.
         /// </summary>
-        Vector3 HeadingToDirection(float _heading)
+        Vector3 HeadingToDirection(float heading)
         {
-            if (_heading < 0)
-                _heading += 360;
+            if (heading < 0)
+                heading += 360;
 
-            float _h = (float)(_heading * Math.PI / 180);
-            Vector3 _direction = new Vector3(-(float)Math.Sin(_h), (float)Math.Cos(_h), 0f);
+            float radians = (float)(heading * Math.PI / 180);
+            Vector3 _direction = new Vector3(-(float)Math.Sin(radians), (float)Math.Cos(radians), 0f);
             return _direction;
         }
 
@@ -167,7 +167,7 @@ namespace HumaneLabsHeist
         /// Must be called every frame. The texture dictionary is requested on each call, and
         /// nothing is drawn until it has finished loading, so the first few frames stay blank.
         /// </summary>
-        void drawSprite2(string textureDict, string textureName, float screenX, float screenY, float width, float height, int r, int g, int b, int alpha)
+        void drawSprite(string textureDict, string textureName, float screenX, float screenY, float width, float height, int r, int g, int b, int alpha)
         {
             Function.Call(Hash.REQUEST_STREAMED_TEXTURE_DICT, textureDict, 0);
             if (Function.Call<bool>(Hash.HAS_STREAMED_TEXTURE_DICT_LOADED, textureDict))
@@ -216,7 +216,7 @@ namespace HumaneLabsHeist
         /// Loads every carrier map section, including the interiors and the distant and LOD lights.
         /// Leaving one out leaves that part of the ship missing or unlit.
         /// </summary>
-        public void Method_Carrier()
+        public void LoadCarrier()
         {
             Function.Call(Hash.REQUEST_IPL, "hei_carrier");
             Function.Call(Hash.REQUEST_IPL, "hei_carrier_DistantLights");
@@ -237,65 +237,65 @@ namespace HumaneLabsHeist
         /// </summary>
         public Model RequestModel(int Name)
         {
-            var COD = new Model(Name);
-            COD.Request(10000);
-            if (COD.IsInCdImage && COD.IsValid)
+            var model = new Model(Name);
+            model.Request(10000);
+            if (model.IsInCdImage && model.IsValid)
             {
-                while (!COD.IsLoaded) Script.Wait(50);
-                return COD;
+                while (!model.IsLoaded) Script.Wait(50);
+                return model;
             }
             else
             {
-                COD.MarkAsNoLongerNeeded();
-                return COD;
+                model.MarkAsNoLongerNeeded();
+                return model;
             }
         }
 
         public Model RequestModel(GTA.Native.PedHash Name)
         {
-            var COD = new Model(Name);
-            COD.Request(250);
-            if (COD.IsInCdImage && COD.IsValid)
+            var model = new Model(Name);
+            model.Request(250);
+            if (model.IsInCdImage && model.IsValid)
             {
-                while (!COD.IsLoaded) Script.Wait(50);
-                return COD;
+                while (!model.IsLoaded) Script.Wait(50);
+                return model;
             }
             else
             {
-                COD.MarkAsNoLongerNeeded();
-                return COD;
+                model.MarkAsNoLongerNeeded();
+                return model;
             }
         }
 
         public Model RequestModel(GTA.Native.VehicleHash Name)
         {
-            var COD = new Model(Name);
-            COD.Request(10000);
-            if (COD.IsInCdImage && COD.IsValid)
+            var model = new Model(Name);
+            model.Request(10000);
+            if (model.IsInCdImage && model.IsValid)
             {
-                while (!COD.IsLoaded) Script.Wait(50);
-                return COD;
+                while (!model.IsLoaded) Script.Wait(50);
+                return model;
             }
             else
             {
-                COD.MarkAsNoLongerNeeded();
-                return COD;
+                model.MarkAsNoLongerNeeded();
+                return model;
             }
         }
 
         public Model RequestModel(string Name)
         {
-            var COD = new Model(Name);
-            COD.Request(250);
-            if (COD.IsInCdImage && COD.IsValid)
+            var model = new Model(Name);
+            model.Request(250);
+            if (model.IsInCdImage && model.IsValid)
             {
-                while (!COD.IsLoaded) Script.Wait(50);
-                return COD;
+                while (!model.IsLoaded) Script.Wait(50);
+                return model;
             }
             else
             {
-                COD.MarkAsNoLongerNeeded();
-                return COD;
+                model.MarkAsNoLongerNeeded();
+                return model;
             }
         }
 
@@ -339,16 +339,16 @@ namespace HumaneLabsHeist
 
             public static float GetRoadSpeed(Vector3 pos)
             {
-                var outVec3 = new OutputArgument();
-                var outInt = new OutputArgument();
+                var outDensity = new OutputArgument();
+                var outFlags = new OutputArgument();
 
                 // Queries the road node nearest pos. Only when this returns true do the output
                 // arguments hold its density and flags.
-                var got = Function.Call<bool>(Hash.GET_VEHICLE_NODE_PROPERTIES, pos.X, pos.Y, pos.Z, outVec3, outInt);
+                var got = Function.Call<bool>(Hash.GET_VEHICLE_NODE_PROPERTIES, pos.X, pos.Y, pos.Z, outDensity, outFlags);
 
                 if (got)
                 {
-                    int alongRoad = outVec3.GetResult<int>(), roadFlag = outInt.GetResult<int>();
+                    int density = outDensity.GetResult<int>(), roadFlag = outFlags.GetResult<int>();
 
                     // Base speed used when the node reports no flag that this switch handles.
                     float newSpeed = 8;

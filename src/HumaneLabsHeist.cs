@@ -424,7 +424,7 @@ namespace HumaneLabsHeist
                     // missionBlip is not on the deck yet only on this state's first tick.
                     if (missionBlip.Position != CarrierDeck)
                     {
-                        Method_Carrier();
+                        LoadCarrier();
                     }
                     if (GoTo(CarrierDeck, 100f))
                     {
@@ -483,8 +483,8 @@ namespace HumaneLabsHeist
                     {
                         barperchalf = true;
                     }
-                    drawSprite2("timerbars", "all_black_bg", xcoord, 0.9f, widths, 0.03f, 0, 0, 0, 180);
-                    drawSprite2("timerbars", "all_white_bg", progressxcoord(barperc), 0.9f, progresswidth(barperc), 0.03f, 255, 255, 255, 255);
+                    drawSprite("timerbars", "all_black_bg", xcoord, 0.9f, widths, 0.03f, 0, 0, 0, 180);
+                    drawSprite("timerbars", "all_white_bg", progressxcoord(barperc), 0.9f, progresswidth(barperc), 0.03f, 255, 255, 255, 255);
                     drawText("HACKING", 0.82f, 0.885f, 1f, 255, 255, 255);
                     if (barperc >= 1f)
                     {
