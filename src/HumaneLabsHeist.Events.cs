@@ -31,7 +31,7 @@ namespace HumaneLabsHeist
         /// game at that point.
         /// </summary>
         public static int enemiesTeam = World.AddRelationshipGroup("enemies");
-        public static int playersTeam = (int)Function.Call<int>(Hash.GET_HASH_KEY, "PLAYER");
+        public static int playersTeam = Function.Call<int>(Hash.GET_HASH_KEY, "PLAYER");
 
         private void onKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
@@ -45,10 +45,7 @@ namespace HumaneLabsHeist
                     // only while J and the handbrake are held together.
                     if (Game.IsControlPressed(2, GTA.Control.VehicleHandbrake))
                     {
-                        Function.Call(unchecked((Hash)(-4096261949571172242L)), new InputArgument[]
-                        {
-                            true
-                        });
+                        Function.Call(unchecked((Hash)(-4096261949571172242L)), true);
                     }
                 }
                 if(DEBUG)
@@ -60,10 +57,7 @@ namespace HumaneLabsHeist
                         if (Game.Player.Character.IsInVehicle())
                         {
                             UI.Notify(Game.Player.Character.CurrentVehicle.IsSeatFree(VehicleSeat.Any).ToString());
-                            UI.Notify(Function.Call<int>((Hash)3087559591220014500L, new InputArgument[]
-                            {
-                                Game.Player.Character.CurrentVehicle.Model.Hash
-                            }).ToString());
+                            UI.Notify(Function.Call<int>((Hash)3087559591220014500L, Game.Player.Character.CurrentVehicle.Model.Hash).ToString());
                             // This null check comes after CurrentVehicle has already been
                             // dereferenced on the lines above.
                             if(Game.Player.Character.CurrentVehicle != null)
@@ -75,14 +69,14 @@ namespace HumaneLabsHeist
                             // belong.
                             text = Game.Player.Character.CurrentVehicle.Position.X.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Y.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Z.ToString() + "f, "
                             + Game.Player.Character.CurrentVehicle.Heading.ToString();
-                            thread = new Thread((ThreadStart)(() => Clipboard.SetText(text)));
+                            thread = new Thread(() => Clipboard.SetText(text));
                         }
                         else
                         {
-                            Function.Call(unchecked((Hash)(-4096261949571172242L)), new InputArgument[0]);
+                            Function.Call(unchecked((Hash)(-4096261949571172242L)));
                             text = Game.Player.Character.Position.X.ToString() + "f, " + Game.Player.Character.Position.Y.ToString() + "f, " + Game.Player.Character.Position.Z.ToString() + "f, "
                             + Game.Player.Character.Heading.ToString();
-                            thread = new Thread((ThreadStart)(() => Clipboard.SetText(text)));
+                            thread = new Thread(() => Clipboard.SetText(text));
                         }
 
                         // The apartment state must be set before Start; setting it afterwards
@@ -110,68 +104,64 @@ namespace HumaneLabsHeist
 		
 		private void OnShutdown(object sender, EventArgs e)
 		{
-			bool r = true;
-			if(r)
+            // Each character's blip is removed before the ped is deleted, since the blip is
+            // reached through the ped.
+            if (Michael != null)
+            {
+                Michael.CurrentBlip.Remove();
+                Michael.Delete();
+            }
+            if (Franklin != null)
+            {
+                Franklin.CurrentBlip.Remove();
+                Franklin.Delete();
+            }
+            if (Trevor != null)
+            {
+                Trevor.CurrentBlip.Remove();
+                Trevor.Delete();
+            }
+			// ApartInfoBlip and missionBlip are removed without a null check, so shutdown
+			// expects both to exist.
+			ApartInfoBlip.Remove();
+			RemovePeds();
+			Game.Player.Character.Task.ClearAll();
+			// Setting null returns rendering to the gameplay camera, so the view is not left
+			// on a scripted camera after unload.
+			World.RenderingCamera = null;
+			missionBlip.Remove();
+			Function.Call(Hash.TRIGGER_MUSIC_EVENT, "GTA_ONLINE_STOP_SCORE");
+			if(Phone != null)
 			{
-                // Each character's blip is removed before the ped is deleted, since the blip is
-                // reached through the ped.
-                if (Michael != null)
-                {
-                    Michael.CurrentBlip.Remove();
-                    Michael.Delete();
-                }
-                if (Franklin != null)
-                {
-                    Franklin.CurrentBlip.Remove();
-                    Franklin.Delete();
-                }
-                if (Trevor != null)
-                {
-                    Trevor.CurrentBlip.Remove();
-                    Trevor.Delete();
-                }
-				// ApartInfoBlip and missionBlip are removed without a null check, so shutdown
-				// expects both to exist.
-				ApartInfoBlip.Remove();
-				RemovePeds();
-				Game.Player.Character.Task.ClearAll();
-				// Setting null returns rendering to the gameplay camera, so the view is not left
-				// on a scripted camera after unload.
-				World.RenderingCamera = null;
-				missionBlip.Remove();
-				Function.Call(Hash.TRIGGER_MUSIC_EVENT, new InputArgument[]{"GTA_ONLINE_STOP_SCORE"});
-				if(Phone != null)
-				{
-					Phone.Delete();
-				}
-                if (PrepMap != null)
-                {
-                    PrepMap.Delete();
-                }
-                if (PrepPic5 != null)
-                {
-                    PrepPic5.Delete();
-                }
-                if (PrepPic4 != null)
-                {
-                    PrepPic4.Delete();
-                }
-                if (PrepPic3 != null)
-                {
-                    PrepPic3.Delete();
-                }
-                if (PrepPic1 != null)
-                {
-                    PrepPic1.Delete();
-                }
-                if (PrepPic2 != null)
-                {
-                    PrepPic2.Delete();
-                }
-                if (PrepBoard != null)
-                {
-                    PrepBoard.Delete();
-                }
+				Phone.Delete();
+			}
+            if (PrepMap != null)
+            {
+                PrepMap.Delete();
+            }
+            if (PrepPic5 != null)
+            {
+                PrepPic5.Delete();
+            }
+            if (PrepPic4 != null)
+            {
+                PrepPic4.Delete();
+            }
+            if (PrepPic3 != null)
+            {
+                PrepPic3.Delete();
+            }
+            if (PrepPic1 != null)
+            {
+                PrepPic1.Delete();
+            }
+            if (PrepPic2 != null)
+            {
+                PrepPic2.Delete();
+            }
+            if (PrepBoard != null)
+            {
+                PrepBoard.Delete();
             }
         }
         private static float Speed = 0.0f;
@@ -179,23 +169,11 @@ namespace HumaneLabsHeist
 
 		public static void DisplayHelpText(string text)
 		{
-			Function.Call(Hash.BEGIN_TEXT_COMMAND_DISPLAY_HELP, new InputArgument[]
-			{
-				"STRING"
-			});
-			Function.Call(Hash.ADD_TEXT_COMMAND_COMPONENT_SCALEFORM_TEXT, new InputArgument[]
-			{
-				text
-			});
+			Function.Call(Hash.BEGIN_TEXT_COMMAND_DISPLAY_HELP, "STRING");
+			Function.Call(Hash.ADD_TEXT_COMMAND_COMPONENT_SCALEFORM_TEXT, text);
 			// The arguments are passed in order to END_TEXT_COMMAND_DISPLAY_HELP; the last value,
 			// -1, is the display duration.
-			Function.Call(Hash.END_TEXT_COMMAND_DISPLAY_HELP, new InputArgument[]
-			{
-				0,
-				0,
-				1,
-				-1
-			});
+			Function.Call(Hash.END_TEXT_COMMAND_DISPLAY_HELP, 0, 0, 1, -1);
 		}
 	}
 }
