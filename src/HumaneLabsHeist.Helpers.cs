@@ -53,8 +53,7 @@ namespace HumaneLabsHeist
                 heading += 360;
 
             float radians = (float)(heading * Math.PI / 180);
-            Vector3 _direction = new Vector3(-(float)Math.Sin(radians), (float)Math.Cos(radians), 0f);
-            return _direction;
+            return new Vector3(-(float)Math.Sin(radians), (float)Math.Cos(radians), 0f);
         }
 
         /// <summary>
@@ -196,8 +195,7 @@ namespace HumaneLabsHeist
         /// </summary>
         float progresswidth(float percent)
         {
-            float percentage = 0.08f * percent;
-            return percentage;
+            return 0.08f * percent;
         }
 
         /// <summary>
@@ -207,9 +205,7 @@ namespace HumaneLabsHeist
         /// </summary>
         float progressxcoord(float percent)
         {
-            float percentage = 0.04f * percent;
-            float coord = 0.9f + percentage;
-            return coord;
+            return 0.9f + 0.04f * percent;
         }
 
         /// <summary>
@@ -353,12 +349,11 @@ namespace HumaneLabsHeist
                     // Base speed used when the node reports no flag that this switch handles.
                     float newSpeed = 8;
 
-                    foreach (PathnodeFlags flags in Enum.GetValues(typeof(PathnodeFlags)).Cast<PathnodeFlags>())
+                    foreach (PathnodeFlags flags in Enum.GetValues(typeof(PathnodeFlags)))
                     {
-                        var flag = (int)flags;
-                        if ((flag & roadFlag) != 0)
+                        if (((int)flags & roadFlag) != 0)
                         {
-                            switch ((PathnodeFlags)flag)
+                            switch (flags)
                             {
                                 case PathnodeFlags.Two:
                                     newSpeed = 16;

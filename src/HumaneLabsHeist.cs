@@ -1065,7 +1065,7 @@ namespace HumaneLabsHeist
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
             // Horizontal centre of the scaled screen, used with centred alignment. For example, a
             // width of 1920 gives x = 960.
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             // The gradient sprite spans the full scaled width from x = 0. It is 350 units tall
             // starting at y = 10, with alpha 200 so the scene shows through. Text at y = 100 sits
@@ -1095,7 +1095,7 @@ namespace HumaneLabsHeist
         public void Finale_Start()
         {
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Humane Labs Raid", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
@@ -1122,7 +1122,7 @@ namespace HumaneLabsHeist
         {
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
 
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Setup DELIVER EMP", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
@@ -1149,7 +1149,7 @@ namespace HumaneLabsHeist
         {
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
 
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Setup Valkyrie", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
@@ -1176,7 +1176,7 @@ namespace HumaneLabsHeist
         {
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
 
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Setup EMP", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
@@ -1203,7 +1203,7 @@ namespace HumaneLabsHeist
         {
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
 
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Setup Insurgents", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
@@ -1229,7 +1229,7 @@ namespace HumaneLabsHeist
         public void Setup_1()
         {
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Setup keyCodes", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
@@ -1259,7 +1259,7 @@ namespace HumaneLabsHeist
         public void MissionPassed_2()
         {
             SizeF res = NativeUI.UIMenu.GetScreenResolutionMantainRatio();
-            int x = Convert.ToInt32((res.Width / 2));
+            int x = Convert.ToInt32(res.Width / 2);
 
             new NativeUI.Sprite("mpentry", "mp_modenotselected_gradient", new System.Drawing.Point(0, 10), new System.Drawing.Size(Convert.ToInt32(res.Width), 350), 0f, System.Drawing.Color.FromArgb(200, 255, 255, 255)).Draw();
             new NativeUI.UIResText("Finale Passed", new System.Drawing.Point(x, 100), 2.5f, Color.FromArgb(255, 199, 168, 87), GTA.Font.Pricedown, NativeUI.UIResText.Alignment.Centered).Draw();
