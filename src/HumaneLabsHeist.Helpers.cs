@@ -195,7 +195,7 @@ namespace HumaneLabsHeist
         /// </summary>
         float progresswidth(float percent)
         {
-            return 0.08f * percent;
+            return widths * percent;
         }
 
         /// <summary>
