@@ -224,8 +224,8 @@ namespace HumaneLabsHeist
             Aborted += OnShutdown;
         }
         /// <summary>
-        /// Runs once a frame and acts on missionProgress, stage by stage; shared/mission.md says what
-        /// each state does. The first tick places the apartment and setup blips.
+        /// Runs once a frame and acts on missionProgress, stage by stage. The first tick places the
+        /// apartment and setup blips.
         /// </summary>
         private void onTick(object sender, EventArgs e)
         {
@@ -756,8 +756,7 @@ namespace HumaneLabsHeist
             }
         }
         /// <summary>
-        /// Go to P (r): moves missionBlip to P with its route shown; true once the player is within r
-        /// metres of P.
+        /// Moves missionBlip to P with its route shown; true once the player is within r metres of P.
         /// </summary>
         private bool GoTo(Vector3 P, float r)
         {
