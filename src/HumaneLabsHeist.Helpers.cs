@@ -315,17 +315,16 @@ namespace HumaneLabsHeist
                             float brakeIntensity = 0.01f;
                             Speed = newSpeed;
 
-                            // When the car is faster than the new limit, the cap goes straight to
-                            // the limit, and the cruise speed is set just below its current speed,
-                            // so the cap is what slows the car down to the limit.
+                            // The cap goes to the new limit. When the car is faster than that, the
+                            // cruise speed is set just below its current speed, so the cap is what
+                            // slows the car down to the limit.
+                            p.MaxDrivingSpeed = Speed;
                             if (v.Speed > Speed)
                             {
-                                p.MaxDrivingSpeed = Speed;
                                 p.DrivingSpeed = v.Speed - (brakeIntensity * Game.LastFrameTime);
                             }
                             else
                             {
-                                p.MaxDrivingSpeed = Speed;
                                 p.DrivingSpeed = Speed;
                             }
                         }
