@@ -69,15 +69,14 @@ namespace HumaneLabsHeist
                             // belong.
                             text = Game.Player.Character.CurrentVehicle.Position.X.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Y.ToString() + "f, " + Game.Player.Character.CurrentVehicle.Position.Z.ToString() + "f, "
                             + Game.Player.Character.CurrentVehicle.Heading.ToString();
-                            thread = new Thread(() => Clipboard.SetText(text));
                         }
                         else
                         {
                             Function.Call(unchecked((Hash)(-4096261949571172242L)));
                             text = Game.Player.Character.Position.X.ToString() + "f, " + Game.Player.Character.Position.Y.ToString() + "f, " + Game.Player.Character.Position.Z.ToString() + "f, "
                             + Game.Player.Character.Heading.ToString();
-                            thread = new Thread(() => Clipboard.SetText(text));
                         }
+                        thread = new Thread(() => Clipboard.SetText(text));
 
                         // The apartment state must be set before Start; setting it afterwards
                         // throws.
